@@ -1,0 +1,71 @@
+using UnityEngine;
+using static UnityEngine.GraphicsBuffer;
+
+public class FuelScript : MonoBehaviour
+{
+    public static GameMaster gm;
+
+    public int scoreForPlayer = 10;
+    public float reloadAmt = 10f; 
+    public bool isFullReload = true;
+
+    public ParticleSystem deathEffect;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// Reacts only to a collider named exactly "Plane(Clone)", the default name Unity gives an
+    /// instantiated copy of a prefab called Plane.
+    /// </summary>
+    void OnCollisionEnter2D(Collision2D collisionInfo)
+    {
+
+        if (collisionInfo.collider.name == "Plane(Clone)")
+        {
+            PlayerHealth fuelInfo = GameObject.Find("Plane(Clone)").GetComponent<PlayerHealth>();
+            if (isFullReload)
+            {
+                // A full reload sets fuel to 100 outright; the partial branch adds reloadAmt with
+                // no cap.
+                fuelInfo.fuel = 100;
+            }
+            else
+            {
+                fuelInfo.fuel = fuelInfo.fuel + reloadAmt;
+            }
+            gm = GameObject.FindGameObjectWithTag("GM").GetComponent<GameMaster>();
+            gm.points += scoreForPlayer;
+            Destroy(gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Runs on every destruction of this object, including scene unload, so the burst spawns then
+    /// too.
+    /// </summary>
+    void OnDestroy()
+    {
+        Explode();
+    }
+
+    void Explode()
+    {
+        ParticleSystem boompartdice = Instantiate(deathEffect);
+        boompartdice.transform.position = transform.position;
+        boompartdice.loop = false;
+        boompartdice.Play();
+        // Removes the particle copy once one cycle has played.
+        Destroy(boompartdice.gameObject, boompartdice.duration);
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,75 @@
+using UnityEngine;
+
+/// <summary>
+/// Player plane control. The joystick sets Rigidbody velocity, and the arrow keys nudge the
+/// position directly.
+/// </summary>
+public class MovementScript : MonoBehaviour
+{
+
+    public float speed = 1.5f;
+    public ParticleSystem dust;
+
+    public ParticleSystem deathEffect;
+
+    private float dirX;
+    private float dirY;
+    Rigidbody2D rb;
+    protected Joystick joystick;
+    // Start is called before the first frame update
+    void Start()
+    {
+        dust.Play();
+        joystick = FindObjectOfType<Joystick>();
+        rb = GetComponent<Rigidbody2D>();  
+    }
+
+    /// <summary>
+    /// Any destruction of the plane, including KillPlayer, spawns the death effect here.
+    /// </summary>
+    void OnDestroy() {
+        Explode();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        dust.Play();
+
+        // The axes are scaled by deltaTime before becoming velocity. At 60 fps, full tilt with
+        // speed 1.5 gives 0.025 units per second.
+        dirX = joystick.Horizontal * speed * Time.deltaTime;
+        dirY = joystick.Vertical * speed * Time.deltaTime;
+
+        rb.velocity = new Vector2(dirX, dirY);
+
+        if (Input.GetKey(KeyCode.LeftArrow))
+        {
+            // Arrow keys move speed/100 units per second, which is 0.015 with the default.
+            transform.position += Vector3.left * speed / 100f * Time.deltaTime;
+        }
+        if (Input.GetKey(KeyCode.RightArrow))
+        {
+            transform.position += Vector3.right * speed / 100f * Time.deltaTime;
+        }
+        if (Input.GetKey(KeyCode.UpArrow))
+        {
+            transform.position += Vector3.up * speed / 100f * Time.deltaTime;
+        }
+        if (Input.GetKey(KeyCode.DownArrow))
+        {
+            transform.position += Vector3.down * speed / 100f * Time.deltaTime;
+        }
+
+    }
+
+    void Explode() {
+        ParticleSystem dS = Instantiate(deathEffect);
+        dS.transform.position = transform.position;
+        dS.loop = false;
+        dS.Play();
+        Destroy(dS.gameObject,dS.duration);
+        Destroy(gameObject);
+    }
+}
