@@ -24,6 +24,8 @@ public class Weapon : MonoBehaviour
             // The btnShoot and btnBomb buttons are found by name at start and must exist in the
             // scene.
             button1 = GameObject.Find("btnShoot").GetComponent<Button>();
+            // A dead plane's listener must not stay behind on the button.
+            button1.onClick.RemoveAllListeners();
             button1.onClick.AddListener(() => //() - since no arguments
            {
                Shoot();
@@ -32,6 +34,7 @@ public class Weapon : MonoBehaviour
         
 
         button1 = GameObject.Find("btnBomb").GetComponent<Button>();
+        button1.onClick.RemoveAllListeners();
         button1.onClick.AddListener(() => //() - since no arguments
        {
            ShootBomb();
