@@ -98,8 +98,8 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) Send(b, "LateUpdate");
 
-            for (var due = destroyAt.Where(d => d.Value <= time).ToList(); due.Count > 0; due = destroyAt.Where(d => d.Value <= time).ToList())
-                due.ForEach(d => DestroyNow(d.Key));
+            List<GameObject> due;
+            while ((due = destroyAt.Where(d => d.Value <= time).Select(d => d.Key).ToList()).Count > 0) due.ForEach(DestroyNow);
         }
 
         internal static void DestroyLater(GameObject obj, float t)
