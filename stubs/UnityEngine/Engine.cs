@@ -187,14 +187,14 @@ namespace UnityEngine
                 body.transform.position += (Vector3)body.velocity * deltaTime;
             }
             Collider2D[] colliders = Live().Select(o => o.GetComponent<Collider2D>()).Where(c => c != null).ToArray();
+            bool[] hasBody = colliders.Select(c => c.GetComponent<Rigidbody2D>() != null).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     var pair = (colliders[i], colliders[j]);
-                    if ((pair.Item1.GetComponent<Rigidbody2D>() != null || pair.Item2.GetComponent<Rigidbody2D>() != null)
-                        && pair.Item1.Overlaps(pair.Item2) && now.Add(pair) && !touching.Contains(pair))
+                    if ((hasBody[i] || hasBody[j]) && pair.Item1.Overlaps(pair.Item2) && now.Add(pair) && !touching.Contains(pair))
                         entered.Add(pair);
                 }
             touching = now;
