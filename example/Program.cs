@@ -138,7 +138,7 @@ public static class Game
             typeof(Renderer), typeof(PlayerHealth), typeof(MovementScript), typeof(Weapon));
         plane.GetComponent<Rigidbody2D>().gravityScale = 0f;
         var move = plane.GetComponent<MovementScript>();
-        move.speed = 300f;
+        move.speed = 5f;
         move.dust = Child(plane, "Dust", -.6f, 0f, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
         move.deathEffect = burst.GetComponent<ParticleSystem>();
         var weapon = plane.GetComponent<Weapon>();

@@ -50,12 +50,11 @@ public class FuelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on every destruction of this object, including scene unload, so the burst spawns then
-    /// too.
+    /// Runs on every destruction of this object; the burst spawns unless the scene is closing.
     /// </summary>
     void OnDestroy()
     {
-        Explode();
+        if (gameObject.scene.isLoaded) Explode();
     }
 
     void Explode()

@@ -25,10 +25,11 @@ public class MovementScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Any destruction of the plane, including KillPlayer, spawns the death effect here.
+    /// Any destruction of the plane, including KillPlayer, spawns the death effect here; a scene
+    /// that is closing spawns nothing.
     /// </summary>
     void OnDestroy() {
-        Explode();
+        if (gameObject.scene.isLoaded) Explode();
     }
 
     // Update is called once per frame
@@ -37,10 +38,9 @@ public class MovementScript : MonoBehaviour
 
         dust.Play();
 
-        // The axes are scaled by deltaTime before becoming velocity. At 60 fps, full tilt with
-        // speed 1.5 gives 0.025 units per second.
-        dirX = joystick.Horizontal * speed * Time.deltaTime;
-        dirY = joystick.Vertical * speed * Time.deltaTime;
+        // Full tilt gives speed units per second.
+        dirX = joystick.Horizontal * speed;
+        dirY = joystick.Vertical * speed;
 
         rb.velocity = new Vector2(dirX, dirY);
 

@@ -84,8 +84,9 @@ public class Plane1MovementScript : MonoBehaviour
         audio.Play();
         Destroy(e.gameObject, e.duration);
         // The plane is hidden rather than destroyed at once, so the explosion clip can finish on
-        // this object's AudioSource.
+        // this object's AudioSource. Its collider goes too, so later hits count for nothing.
         rend.enabled = false;
+        GetComponent<Collider2D>().enabled = false;
         Destroy(gameObject, audio.clip.length);
     }    
 }

@@ -112,8 +112,9 @@ public class Tank1MovementScript : MonoBehaviour
         audio.Play();
         Destroy(e.gameObject, e.duration);
         // The tank is hidden rather than destroyed at once, so the explosion clip can finish on
-        // this object's AudioSource.
+        // this object's AudioSource. Its collider goes too, so later hits count for nothing.
         rend.enabled = false;
+        GetComponent<Collider2D>().enabled = false;
         Destroy(gameObject, audio.clip.length);
     }
 

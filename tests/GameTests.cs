@@ -99,13 +99,13 @@ public class GameTests
         Assert.True(plane.transform.Find("Dust").GetComponent<ParticleSystem>().isPlaying);
 
         Game.Do("stick 0 0");
-        foreach ((string held, float step) in new[] { ("RightArrow UpArrow", 3f), ("LeftArrow DownArrow", -3f) })
+        foreach ((string held, float step) in new[] { ("RightArrow UpArrow", .05f), ("LeftArrow DownArrow", -.05f) })
         {
             Array.ForEach(held.Split(' '), key => Game.Do("hold " + key));
             start = plane.transform.position;
             Game.Do("wait 1");
             Array.ForEach(held.Split(' '), key => Game.Do("release " + key));
-            Near(start + new Vector3(step, step), plane.transform.position, .06f);
+            Near(start + new Vector3(step, step), plane.transform.position, .002f);
         }
 
         Vector3 last = plane.transform.position;
@@ -171,13 +171,14 @@ public class GameTests
         Enumerable.Range(0, frames).Select(_ => { Engine.Step(Game.Frame); return value(); }).ToList();
 
     /// <summary>
-    /// Ten bullets from the plane, placed level with the enemy, a quarter of a second apart: the tenth
-    /// hit kills it for ten points, in a burst, and it is hidden until its clip ends.
+    /// Twelve bullets from the plane, placed level with the enemy, a quarter of a second apart: the
+    /// tenth hit kills it for ten points, in a burst, and it is hidden until its clip ends; the two
+    /// after it count for nothing.
     /// </summary>
     private static void ShootDown(GameObject enemy, float x, float y)
     {
         Plane.transform.position = new Vector3(x, y);
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < 12; i++)
         {
             Game.Do("press Fire1");
             Game.Do("wait 0.25");

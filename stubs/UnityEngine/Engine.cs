@@ -120,9 +120,12 @@ namespace UnityEngine
             obj.transform.children.ToList().ForEach(c => DestroyNow(c.gameObject));
         }
 
-        /// <summary>Every object of the old scene is destroyed, then the new scene is set up.</summary>
+        /// <summary>Every object of the old scene is destroyed, then the new scene is set up. While it closes, its objects' scene is not loaded.</summary>
         private static void Load()
         {
+            scene = null;
+            objects.ToList().ForEach(DestroyNow);
+            if (objects.Count > 0) Console.Error.WriteLine("Error: objects made while the scene closed were not cleaned up: " + string.Join(", ", objects.Select(o => o.name)));
             while (objects.Count > 0) objects.ToList().ForEach(DestroyNow);
             timers.Clear();
             destroyAt.Clear();
@@ -186,7 +189,7 @@ namespace UnityEngine
                 body.velocity = (Vector3)body.velocity + gravity * (body.gravityScale * deltaTime);
                 body.transform.position += (Vector3)body.velocity * deltaTime;
             }
-            Collider2D[] colliders = Live().Select(o => o.GetComponent<Collider2D>()).Where(c => c != null).ToArray();
+            Collider2D[] colliders = Live().Select(o => o.GetComponent<Collider2D>()).Where(c => c != null && c.enabled).ToArray();
             bool[] hasBody = colliders.Select(c => c.GetComponent<Rigidbody2D>() != null).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();

@@ -50,6 +50,7 @@ namespace UnityEngine
 
     public class Collider2D : Component
     {
+        public bool enabled { get; set; } = true;
         internal virtual bool Overlaps(Collider2D other) => false;
     }
 

@@ -44,6 +44,8 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+        /// <summary>False while the scene closes.</summary>
+        public bool isLoaded => name != null;
     }
 
     public static class SceneManager
