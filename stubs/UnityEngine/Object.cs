@@ -43,7 +43,7 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public GameObject gameObject => this;
-        public SceneManagement.Scene scene => new SceneManagement.Scene { name = Engine.scene };
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         /// <summary>A new object joins the active scene.</summary>
         public GameObject(string name, params Type[] components)

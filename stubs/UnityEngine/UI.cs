@@ -50,7 +50,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        /// <summary>Loads at the end of the frame. A scene the host did not register is refused with an error, as Unity refuses one missing from the build settings.</summary>
+        /// <summary>Loads before the next frame. A scene the host did not register is refused with an error, as Unity refuses one missing from the build settings.</summary>
         public static void LoadScene(string sceneName)
         {
             if (Engine.scenes.ContainsKey(sceneName)) Engine.pendingScene = sceneName;
