@@ -59,12 +59,12 @@ public class FuelScript : MonoBehaviour
 
     void Explode()
     {
-        ParticleSystem boompartdice = Instantiate(deathEffect);
-        boompartdice.transform.position = transform.position;
-        boompartdice.loop = false;
-        boompartdice.Play();
+        ParticleSystem effect = Instantiate(deathEffect);
+        effect.transform.position = transform.position;
+        effect.loop = false;
+        effect.Play();
         // Removes the particle copy once one cycle has played.
-        Destroy(boompartdice.gameObject, boompartdice.duration);
+        Destroy(effect.gameObject, effect.duration);
         Destroy(gameObject);
     }
 }

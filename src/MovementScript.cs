@@ -65,11 +65,11 @@ public class MovementScript : MonoBehaviour
     }
 
     void Explode() {
-        ParticleSystem dS = Instantiate(deathEffect);
-        dS.transform.position = transform.position;
-        dS.loop = false;
-        dS.Play();
-        Destroy(dS.gameObject,dS.duration);
+        ParticleSystem effect = Instantiate(deathEffect);
+        effect.transform.position = transform.position;
+        effect.loop = false;
+        effect.Play();
+        Destroy(effect.gameObject,effect.duration);
         Destroy(gameObject);
     }
 }

@@ -76,13 +76,13 @@ public class Plane1MovementScript : MonoBehaviour
     }
 
     void Explode() {
-        ParticleSystem e = Instantiate(deathExplosion);
-        e.transform.position = transform.position;
-        e.loop = false;
-        e.Play();
+        ParticleSystem effect = Instantiate(deathExplosion);
+        effect.transform.position = transform.position;
+        effect.loop = false;
+        effect.Play();
         audio.clip = explosionClip;
         audio.Play();
-        Destroy(e.gameObject, e.duration);
+        Destroy(effect.gameObject, effect.duration);
         // The plane is hidden rather than destroyed at once, so the explosion clip can finish on
         // this object's AudioSource. Its collider goes too, so later hits count for nothing.
         rend.enabled = false;
