@@ -27,10 +27,10 @@ public class EnemyBullet : MonoBehaviour
         GameObject tank = GameObject.FindGameObjectWithTag("Enemy");
         if (tank != null)
         {
-            Tank1MovementScript tankMovemt = tank.GetComponent<Tank1MovementScript>();
-            if (tankMovemt != null)
+            Tank1MovementScript tankMovement = tank.GetComponent<Tank1MovementScript>();
+            if (tankMovement != null)
             {
-                facingRight = tankMovemt.facingRight;
+                facingRight = tankMovement.facingRight;
                 if (facingRight == true)
                 {
                     // The z of 1 is dropped when the value becomes a 2D Rigidbody velocity.
