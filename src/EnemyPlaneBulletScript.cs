@@ -29,12 +29,11 @@ public class EnemyPlaneBulletScript : MonoBehaviour
         // The player is matched by its clone name, so renaming the plane prefab stops every hit.
         if (collisionInfo.collider.name == "Plane(Clone)")
         {
-            GameObject enemy = GameObject.Find("Plane(Clone)");
-            enemy.GetComponent<PlayerHealth>().health -= damage;
+            GameObject player = GameObject.Find("Plane(Clone)");
+            player.GetComponent<PlayerHealth>().health -= damage;
               
-            GameObject p = GameObject.Find("Plane(Clone)");
             // Replaces the inspector value with the particle system on the player object itself.
-            explosion = p.GetComponent<ParticleSystem>();
+            explosion = player.GetComponent<ParticleSystem>();
             explosion.Play();
 
 
