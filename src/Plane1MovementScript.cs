@@ -9,7 +9,7 @@ public class Plane1MovementScript : MonoBehaviour
 {
     private float direction = 1;
     public float speed = 1.5f;
-    Vector3 current_position;
+    Vector3 startPosition;
     public float heightlimit = 0.8f;
     public float timecount;
     public float timelimit;
@@ -26,7 +26,7 @@ public class Plane1MovementScript : MonoBehaviour
 
     void Start()
     {
-        current_position = transform.position;
+        startPosition = transform.position;
         rend = GetComponent<Renderer>();
         rend.enabled = true;
         audio = GetComponent<AudioSource>();
@@ -34,17 +34,17 @@ public class Plane1MovementScript : MonoBehaviour
 
     void Update()
     {
-        transform.Translate(0, direction * speed * Time.deltaTime * 1, 0);
+        transform.Translate(0, direction * speed * Time.deltaTime, 0);
 
         // With the defaults it climbs at 1.5 units per second to 0.8 above the start, then
         // descends.
-        if (transform.position.y > current_position.y + heightlimit)
+        if (transform.position.y > startPosition.y + heightlimit)
         {
             direction = -1;
         }
         // Below the start height it stops for timelimit seconds, then climbs again. With timelimit
         // 0 it rests one frame.
-        if (transform.position.y < current_position.y)
+        if (transform.position.y < startPosition.y)
         {
             direction = 0;
             timecount += Time.deltaTime;
