@@ -8,7 +8,7 @@ public class CameraScript : MonoBehaviour
 {
     public float smoothTime = 0.3f;
     private Vector3 velocity = Vector3.zero;
-    private Vector3 tempVec3;
+    private Vector3 goalPosition;
     public Transform targetTransform;
 
     public float playerX;
@@ -24,11 +24,11 @@ public class CameraScript : MonoBehaviour
         // the respawn.
         if (targetTransform == null)
             return;
-        tempVec3.x = targetTransform.position.x + playerX;
-        tempVec3.y = this.transform.position.y;
-        tempVec3.z = this.transform.position.z;
+        goalPosition.x = targetTransform.position.x + playerX;
+        goalPosition.y = this.transform.position.y;
+        goalPosition.z = this.transform.position.z;
         // SmoothDamp eases toward the goal over roughly smoothTime seconds instead of snapping to
         // it.
-        this.transform.position = (Vector3.SmoothDamp(transform.position, tempVec3, ref velocity, smoothTime));
+        this.transform.position = Vector3.SmoothDamp(transform.position, goalPosition, ref velocity, smoothTime);
     }
 }
