@@ -33,9 +33,9 @@ public class Weapon : MonoBehaviour
 
         
 
-        button1 = GameObject.Find("btnBomb").GetComponent<Button>();
-        button1.onClick.RemoveAllListeners();
-        button1.onClick.AddListener(() => //() - since no arguments
+        button2 = GameObject.Find("btnBomb").GetComponent<Button>();
+        button2.onClick.RemoveAllListeners();
+        button2.onClick.AddListener(() => //() - since no arguments
        {
            ShootBomb();
        });
